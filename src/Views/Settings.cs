@@ -31,11 +31,8 @@ namespace NotesApp.Views
             // Save and Logout buttons and partition_w is 324 for the form rows.
             double double_w = App.ScreenWidth * 0.75;
             double partition_w = App.ScreenWidth * 0.9;
-            // Hidden when user_id equals 6. OnAppearing still sets its text for that case, and the
-            // click handler branches on that text.
             btn_Logout = new Button()
             {
-                IsVisible = (!AppProperty.user_id.Equals(6)),
                 WidthRequest = double_w,
                 HeightRequest = 40,
                 BackgroundColor = Color.FromHex("ecb72a"),
@@ -606,7 +603,7 @@ namespace NotesApp.Views
 
             // Replacing MainPage discards the current navigation and modal stacks, so this page
             // and anything under it cannot be returned to with back.
-            Application.Current.MainPage = new NavigationPage(new MainPage());
+            Application.Current.MainPage = new NavigationPage(new NotesPage());
             }
         }
 
