@@ -26,6 +26,7 @@ namespace Phone
         {
             MainThread mainThread = new MainThread();
             SynchronizationContext.SetSynchronizationContext(mainThread);
+            // A phone always has its local application data folder.
             Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
             Device.PlatformServices = new PlatformServices();
             DependencyService.Register<ISystemResourcesProvider, SystemResources>();
@@ -144,7 +145,7 @@ namespace Phone
             string text = parts.Length > 1 ? parts[1].Replace("\\n", "\n") : null;
             switch (control)
             {
-                case ListView list:
+                case ListView list when text == null:
                     list.NotifyRowTapped(controls.Where(x => x.control == list).Select(x => x.item).ToList().IndexOf(item), null);
                     break;
                 case Entry entry when text != null:
@@ -154,10 +155,10 @@ namespace Phone
                 case Editor editor when text != null:
                     editor.Text = text;
                     break;
-                case Button button:
+                case Button button when text == null:
                     button.SendClicked();
                     break;
-                case ImageButton imageButton:
+                case ImageButton imageButton when text == null:
                     imageButton.SendClicked();
                     break;
             }
