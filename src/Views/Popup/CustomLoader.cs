@@ -1,4 +1,5 @@
 using System.Threading.Tasks;
+using NotesApp.Classes;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
@@ -28,7 +29,7 @@ namespace NotesApp.Views.Popup
                 BackgroundColor = Color.White,
                 Content = new StackLayout
                 {
-                    Children = { new ActivityIndicator { IsRunning = true, Color = Classes.AppProperty.parent_color }, lbl_message }
+                    Children = { new ActivityIndicator { IsRunning = true, Color = AppProperty.parent_color }, lbl_message }
                 }
             };
         }
