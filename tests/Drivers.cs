@@ -6,7 +6,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using NotesApp.Classes;
 using SQLite;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -57,7 +56,7 @@ namespace NotesApp.Tests
                     lines.Add(line);
                 screens.Add(screen = string.Join("\n", lines));
             }
-            while (screen.StartsWith("== ") && screen.Split('\n')[0].EndsWith("(waiting) =="));
+            while (screen.Split('\n')[0].EndsWith("(waiting) =="));
             Screen = screen;
             Shown = string.Join("\n\n", screens);
         }
@@ -70,7 +69,7 @@ namespace NotesApp.Tests
         }
 
         /// <summary>
-        /// The number of the first control on the screen whose text starts with this.
+        /// The number of the first control on the screen whose text holds this.
         /// </summary>
         int Number(string text)
         {
@@ -108,9 +107,9 @@ namespace NotesApp.Tests
         readonly string folder = Folders.New();
         public readonly string Url;
 
-        public ServerSession(string url = null)
+        public ServerSession()
         {
-            Url = url ?? "http://127.0.0.1:" + Folders.FreePort() + "/";
+            Url = "http://127.0.0.1:" + Folders.FreePort() + "/";
             var start = PhoneSession.Program("NotesServer");
             start.Arguments += " --urls " + Url.TrimEnd('/');
             start.WorkingDirectory = folder;
