@@ -80,6 +80,7 @@ namespace NotesApp.Tests
                 string list = phone.Tap("imgback.png");
                 Assert.Contains("Final | Second text", list);
                 Assert.DoesNotContain("Draft", list);
+                Assert.Contains("[Titles: ]", phone.Tap("Take a Note"));
             }
             using var db = Folders.Database(data);
             Assert.Equal("Final", db.Table<Notes>().Single().Title);
@@ -111,6 +112,9 @@ namespace NotesApp.Tests
             Assert.Contains("Milk | From the shop", found);
             Assert.Contains("Bread | with oat MILK", found);
             Assert.DoesNotContain("Walk", found);
+            Assert.Contains("Oat milk | Cold", phone.TakeNote("Oat milk", "Cold"));
+            phone.Tap("Bread");
+            Assert.DoesNotContain("Bread", phone.Tap("delete.png"));
             Assert.Contains("Walk | the dog", phone.Type("Search for Notes", ""));
         }
 

@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
 using NotesApp.Classes;
 using Xunit;
 
@@ -29,7 +31,7 @@ namespace NotesApp.Tests
                 phone.TakeNote("Mine", "Before login");
                 Assert.Contains("Login", phone.Tap("settings.png"));
                 phone.Tap("imgback.png");
-                string settings = LogIn(phone, "Ben@example.com", "BEN5678");
+                string settings = LogIn(phone, "Ben@example.com", "Ben5678");
                 Assert.Contains("== CustomLoader (waiting) ==\n1. Please Wait", phone.Shown);
                 Assert.StartsWith("== Settings ==", settings);
                 Assert.Contains("Logout", settings);
@@ -65,6 +67,16 @@ namespace NotesApp.Tests
                 string alert = LogIn(phone, "anna@example.com", "anna1234");
                 Assert.StartsWith("== InfoPopup ==\n1. Alert", alert);
                 Assert.StartsWith("== Login ==", phone.Tap("Ok"));
+            }
+            // A server that answers an empty page, not the login JSON.
+            using (var other = new HttpListener())
+            {
+                string url = "http://127.0.0.1:" + Folders.FreePort() + "/";
+                other.Prefixes.Add(url);
+                other.Start();
+                Task.Run(() => { while (true) other.GetContext().Response.Close(); });
+                using var phone = new PhoneSession(data, url);
+                Assert.StartsWith("== Login ==", LogIn(phone, "anna@example.com", "anna1234"));
             }
         }
 

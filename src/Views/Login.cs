@@ -268,13 +268,13 @@ logoTitleTop = new Xamarin.Forms.Image
 						AppProperty.CustomLoader.HidePopup();
 						return;
 					}
-					if (!await Validate(ent_email_user.Text.Trim().ToLower(), ent_password.Text.Trim().ToLower()))
+					if (!await Validate(ent_email_user.Text.Trim().ToLower(), ent_password.Text.Trim()))
 					{
 						btn_login.IsEnabled = true;
 							AppProperty.CustomLoader.HidePopup();
 						return;
 					}
-					string loginTask = await api.Login(ent_email_user.Text.Trim().ToLower(), ent_password.Text.Trim().ToLower());
+					string loginTask = await api.Login(ent_email_user.Text.Trim().ToLower(), ent_password.Text.Trim());
 					LoginResponse loginResponse = JsonConvert.DeserializeObject<LoginResponse>(loginTask);
 					if (loginResponse.User.Count > 0)
 					{
@@ -298,6 +298,7 @@ logoTitleTop = new Xamarin.Forms.Image
 				catch (Exception ex)
 				{
 					btn_login.IsEnabled = true;
+					AppProperty.CustomLoader.HidePopup();
 				}
 				btn_login.IsEnabled = true;
 				if (is_LoggedIn)

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xamarin.Forms;
 using NotesApp.Controls;
 using NotesApp.Classes;
@@ -302,6 +303,10 @@ namespace NotesApp.Views
         protected override void OnAppearing()
         {
             base.OnAppearing();
+            // Shown again after another page covered it, the page keeps the open note and what is
+            // typed.
+            if (!string.IsNullOrEmpty(lbl_edited.Text))
+                return;
             if(notesDetail != null && notes != null)
             {
                 ent_Titles.Text = notes.Title;
@@ -324,6 +329,9 @@ namespace NotesApp.Views
         protected override void OnDisappearing()
         {
             base.OnDisappearing();
+            // Only a close clears the page: a page covered by another one is still on the modal stack.
+            if (Navigation.ModalStack.Contains(this))
+                return;
             ent_Titles.Text = string.Empty;
             editor_Notes.Text = string.Empty;
             lbl_edited.Text = string.Empty;

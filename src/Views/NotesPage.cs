@@ -313,6 +313,9 @@ namespace NotesApp.Views
                     foundNode.Highlights = note.Highlights;
                     foundNode.Title = note.Title;
                 }
+                // A search shows a snapshot of lstnotes, so the search runs again to show the change.
+                if (lst_notes.ItemsSource != lstnotes)
+                    Ent_Search_Completed(ent_search, EventArgs.Empty);
             }
         }
         /// <summary>
@@ -360,9 +363,8 @@ namespace NotesApp.Views
         /// </summary>
         async void Ent_Search_Completed(object sender, EventArgs e)
         {
-            // The filtered result is a plain List snapshot, so edits made by OnDataReceived change
-            // lstnotes but do not appear until the search runs again or the list reloads. A null
-            // Title or Highlights would throw here.
+            // The filtered result is a plain List snapshot, so OnDataReceived runs the search again
+            // after it changes lstnotes. A null Title or Highlights would throw here.
             lst_notes.ItemsSource = lstnotes
                 .Where(x => x.Title.ToLower().Contains(((sender as LineEntry).Text ?? "").ToLower()) || x.Highlights.ToLower().Contains(((sender as LineEntry).Text ?? "").ToLower())).ToList();
         }
