@@ -15,7 +15,7 @@ namespace NotesApp.Views
 	{
 		public LineEntry ent_email_user;
 		public LineEntry ent_password;
-		public Xamarin.Forms.Button btn_reset;
+		public Xamarin.Forms.Button btn_newuser;
 		public Xamarin.Forms.Button btn_login;
 		public double ent_height; 
 		public Login()
@@ -24,12 +24,12 @@ namespace NotesApp.Views
 			("Tajawal-Regular","Tajawal-Regular.ttf#Tajawal-Regular",""); 
 			this.BackgroundColor = AppProperty.parent_color;
 			NavigationPage.SetHasNavigationBar(this, false); 
-			double l1Width = App.ScreenWidth * 0.6; 
+			double logoWidth = App.ScreenWidth * 0.6; 
 			ent_height = App.ScreenHeight * 0.03;
 			double entryWidth = App.ScreenWidth * 0.75;
-		 	Xamarin.Forms.Image ent_password_leftimg = null;
+		 	Xamarin.Forms.Image img_username = null;
 			Xamarin.Forms.Image logoTop = null;
-			Xamarin.Forms.Image logoBottom = null;
+			Xamarin.Forms.Image img_password = null;
 			Xamarin.Forms.Image logoTitleTop = null;
 
 			if (Xamarin.Forms.Device.RuntimePlatform == "iOS")
@@ -38,7 +38,7 @@ namespace NotesApp.Views
 				ent_height = App.ScreenHeight * 0.02;
 				logoTop = new Xamarin.Forms.Image
 				{
-					WidthRequest = l1Width,
+					WidthRequest = logoWidth,
 					HeightRequest = App.ScreenHeight * 0.25,
 					Aspect = Aspect.AspectFit,
 					Source = "calculator.png",
@@ -52,7 +52,7 @@ logoTitleTop = new Xamarin.Forms.Image
 						Source = "title.png",
 						Margin =new Thickness(0,-20,0,0)
 					};
-				ent_password_leftimg = new Xamarin.Forms.Image
+				img_username = new Xamarin.Forms.Image
 				{
 					WidthRequest = 25,
 					HeightRequest = 25,
@@ -61,7 +61,7 @@ logoTitleTop = new Xamarin.Forms.Image
 						Margin =new Thickness(0,5,10,0)
 				};
 
-				logoBottom = new Xamarin.Forms.Image
+				img_password = new Xamarin.Forms.Image
 				{
 					WidthRequest = 25,
 					HeightRequest = 25,
@@ -74,7 +74,7 @@ logoTitleTop = new Xamarin.Forms.Image
 			{
 				logoTop = new Xamarin.Forms.Image
 				{
-					WidthRequest = l1Width,
+					WidthRequest = logoWidth,
 					HeightRequest = App.ScreenHeight * 0.25,
 					Source = "calculator.png",
 					Aspect =Aspect.AspectFit,
@@ -88,7 +88,7 @@ logoTitleTop = new Xamarin.Forms.Image
 						Source = "title.png",
 						Margin =new Thickness(0,-20,0,0)
 					};
-				ent_password_leftimg = new Xamarin.Forms.Image
+				img_username = new Xamarin.Forms.Image
 				{
 					WidthRequest = 25,
 					HeightRequest = 25,
@@ -97,7 +97,7 @@ logoTitleTop = new Xamarin.Forms.Image
 						Margin =new Thickness(0,5,10,0)
 				};
 
-				logoBottom = new Xamarin.Forms.Image
+				img_password = new Xamarin.Forms.Image
 				{
 					WidthRequest = 25,
 					HeightRequest = 25,
@@ -127,7 +127,7 @@ logoTitleTop = new Xamarin.Forms.Image
 				Orientation = StackOrientation.Horizontal,
 				Children = 
 				{
-					ent_password_leftimg,
+					img_username,
 					ent_email_user
 				},
 				HorizontalOptions=LayoutOptions.Fill,
@@ -137,7 +137,7 @@ logoTitleTop = new Xamarin.Forms.Image
 				Margin = new Thickness(0, ent_height, 0, 0)
 			};
 
-			var bl1 = new BoxView
+			var bxv_username = new BoxView
 			{
 				HeightRequest = 1,
 				BackgroundColor = Color.FromHex("#9e9e9e"),
@@ -165,7 +165,7 @@ logoTitleTop = new Xamarin.Forms.Image
 				Orientation = StackOrientation.Horizontal,
 				Children = 
 				{
-					logoBottom,
+					img_password,
 					ent_password
 				},
 				HorizontalOptions=LayoutOptions.Fill,
@@ -175,7 +175,7 @@ logoTitleTop = new Xamarin.Forms.Image
 				Margin = new Thickness(0, ent_height* 1.6, 0, 0)
 			};
 
-			var btn1 = new BoxView
+			var bxv_password = new BoxView
 			{
 				HeightRequest = 1,
 				BackgroundColor = Color.FromHex("#9e9e9e"),
@@ -196,7 +196,7 @@ logoTitleTop = new Xamarin.Forms.Image
 				TextColor = Color.FromHex("fff"),
 				FontFamily = font_name,
 			};
-			btn_reset = new Button
+			btn_newuser = new Button
 			{
 				WidthRequest = App.ScreenWidth * 0.44,
 				HeightRequest = 20,
@@ -208,11 +208,11 @@ logoTitleTop = new Xamarin.Forms.Image
 				HorizontalOptions = LayoutOptions.CenterAndExpand,
 				BackgroundColor = Color.Transparent
 				};
-			      btn_reset.Clicked += (object sender, EventArgs e) =>
+			      btn_newuser.Clicked += (object sender, EventArgs e) =>
           {
           	return;
           };
-			StackLayout viewLayout22sf = new StackLayout
+			StackLayout stk_login_form = new StackLayout
 			{
 				Spacing = 0,
 				Margin =new Thickness(0,0,0,0),
@@ -222,34 +222,34 @@ logoTitleTop = new Xamarin.Forms.Image
 				  Padding=new Thickness(0,0,0,10),
 				Children = {
 					ent_username_stack,
-					 bl1,
+					 bxv_username,
 					 ent_password_stack,
-					 btn1,
+					 bxv_password,
 					 btn_login,
-				btn_reset
+				btn_newuser
 				}
 			};
-			Xamarin.Forms.Frame frame2 = new Xamarin.Forms.Frame
+			Xamarin.Forms.Frame frame_login_form = new Xamarin.Forms.Frame
 				{
 					Margin = new Thickness(0, 30, 0, 0),
-					Content =viewLayout22sf,
+					Content =stk_login_form,
 					HasShadow=false,
 					CornerRadius=4,
 						HorizontalOptions = LayoutOptions.CenterAndExpand, VerticalOptions = LayoutOptions.Start,
 					Padding=new Thickness(20,10,20,10),
 				    BackgroundColor=Color.FromHex("#fff"),
 				};
-			StackLayout viewLayout22 = new StackLayout
+			StackLayout stk_mainview = new StackLayout
 			{
 				BackgroundColor = AppProperty.parent_color,
 				Children = {
 					logoTop,
 					logoTitleTop,
-					frame2
+					frame_login_form
 				}, Padding = new Thickness(0, 0, 0, 0), Margin = new Thickness(0, 30, 0, 0), Orientation = StackOrientation.Vertical, Spacing = 0,
 				HorizontalOptions = LayoutOptions.Center, VerticalOptions = LayoutOptions.Start
 			};
-			Content = viewLayout22;
+			Content = stk_mainview;
 		}
 
 		async void Btn_Login_Clicked(object sender, EventArgs e)
@@ -274,8 +274,8 @@ logoTitleTop = new Xamarin.Forms.Image
 							AppProperty.CustomLoader.HidePopup();
 						return;
 					}
-					string loginTask = await api.Login(ent_email_user.Text.Trim().ToLower(), ent_password.Text.Trim());
-					LoginResponse loginResponse = JsonConvert.DeserializeObject<LoginResponse>(loginTask);
+					string loginJson = await api.Login(ent_email_user.Text.Trim().ToLower(), ent_password.Text.Trim());
+					LoginResponse loginResponse = JsonConvert.DeserializeObject<LoginResponse>(loginJson);
 					if (loginResponse.User.Count > 0)
 					{
 						is_LoggedIn = true;
@@ -295,7 +295,7 @@ logoTitleTop = new Xamarin.Forms.Image
 					AppProperty.CustomLoader.HidePopup();
 						btn_login.IsEnabled = true;
 				}
-				catch (Exception ex)
+				catch (Exception)
 				{
 					btn_login.IsEnabled = true;
 					AppProperty.CustomLoader.HidePopup();
@@ -309,7 +309,7 @@ logoTitleTop = new Xamarin.Forms.Image
 		}
 		protected override void OnAppearing()
 		{
-			base.OnAppearing();;
+			base.OnAppearing();
 			this.btn_login.Clicked += Btn_Login_Clicked;
 		}
 		protected override void OnDisappearing()
@@ -321,14 +321,14 @@ logoTitleTop = new Xamarin.Forms.Image
 		{
 			if (string.IsNullOrEmpty(username))
 			{
-				InfoPopup popup1 = new InfoPopup("Alert", "Please enter your email", "Ok");
-				await PopupNavigation.Instance.PushAsync(popup1, true);
+				InfoPopup popup = new InfoPopup("Alert", "Please enter your email", "Ok");
+				await PopupNavigation.Instance.PushAsync(popup, true);
 				return false;
 			}
 			if (string.IsNullOrEmpty(password))
 			{
-				InfoPopup popup1 = new InfoPopup("Alert", "Please enter password.", "Ok");
-				await PopupNavigation.Instance.PushAsync(popup1, true);
+				InfoPopup popup = new InfoPopup("Alert", "Please enter password.", "Ok");
+				await PopupNavigation.Instance.PushAsync(popup, true);
 				return false;
 			}
 			return true;
