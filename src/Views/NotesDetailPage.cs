@@ -58,7 +58,7 @@ namespace NotesApp.Views
                 FontFamily = fontName,
             };
 
-            ImageButton c = new ImageButton
+            ImageButton back = new ImageButton
             {
                 BackgroundColor = Color.Transparent,
                 WidthRequest = 25,
@@ -109,7 +109,7 @@ namespace NotesApp.Views
                 }
 
             };
-            c.Clicked += async (sender, e) =>
+            back.Clicked += async (sender, e) =>
             {
                 NotesDB notesDB = new NotesDB();
                 NotesDetailDB notesDetailDB = new NotesDetailDB();
@@ -198,7 +198,7 @@ namespace NotesApp.Views
                 IsVisible = false
             };
 
-            Button btn_GallerTxt = new Button
+            Button btn_Gallery = new Button
             {
                 BackgroundColor = Color.Transparent,
                 WidthRequest = 25,
@@ -211,7 +211,7 @@ namespace NotesApp.Views
                 IsVisible = false,
                 FontFamily = fontName,
             };
-            btn_GallerTxt.Clicked += async (sender, e) =>
+            btn_Gallery.Clicked += async (sender, e) =>
             {
 
                 // Opens a fresh, empty detail page on top of this one; the button starts hidden.
@@ -235,7 +235,7 @@ namespace NotesApp.Views
                 {
                     Orientation = StackOrientation.Horizontal,
                     BackgroundColor = Color.FromHex("#f9f9f9"),
-                    Children = { btn_GallerTxt, lbl_edited, img_edited },
+                    Children = { btn_Gallery, lbl_edited, img_edited },
                     Spacing = 20,
                     Margin = new Thickness(0, 0, 0, 0),
                     WidthRequest = App.ScreenWidth * .95,
@@ -263,7 +263,7 @@ namespace NotesApp.Views
                 HorizontalOptions = LayoutOptions.CenterAndExpand,
                 BackgroundColor = AppProperty.parent_color,
                 Orientation = StackOrientation.Horizontal,
-                Children = { c, lbl_Header, btnDelete }
+                Children = { back, lbl_Header, btnDelete }
             };
             // On platforms other than Android the header gets 25 units of top padding to clear the
             // status bar, since the navigation bar is hidden.
