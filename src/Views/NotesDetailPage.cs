@@ -134,7 +134,7 @@ namespace NotesApp.Views
                         UpdatedBy =  AppProperty.user_id,
                         UpdatedDate = Convert.ToDateTime(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss")),
                         CreatedDate = Convert.ToDateTime(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss")),
-                        UserId =   AppProperty.user_id.Equals(string.Empty) ? 99999 : Convert.ToInt32(AppProperty.user_id),
+                        UserId =   AppProperty.user_id,
                         IsActive = true,
                     };
 
@@ -149,11 +149,11 @@ namespace NotesApp.Views
                         NotesId = notes.Id,
                         IsSync = false,
                         IsDeleted = false,
-                        CreatedBy =   AppProperty.user_id.Equals(string.Empty) ? 99999 : Convert.ToInt32(AppProperty.user_id),
-                        UpdatedBy =  AppProperty.user_id.Equals(string.Empty) ? 99999 : Convert.ToInt32(AppProperty.user_id),
+                        CreatedBy =   AppProperty.user_id,
+                        UpdatedBy =  AppProperty.user_id,
                         UpdatedDate = Convert.ToDateTime(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss")),
                         CreatedDate = Convert.ToDateTime(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss")),
-                        UserId =   AppProperty.user_id.Equals(string.Empty) ? 99999 : Convert.ToInt32(AppProperty.user_id),
+                        UserId =   AppProperty.user_id,
                         IsActive = true,
                     };
                     notesDetailDB.AddNotesDetail(notesDetail);
@@ -165,13 +165,13 @@ namespace NotesApp.Views
                    string content =  Regex.Replace(editor_Notes.Text, @"\r\n?|\n", " ");                    
                     notes.Title = ent_Titles.Text;
                     notes.Highlights = content.Length > 20 ? content.Substring(0, 20) : content;
-                    notes.UpdatedBy = AppProperty.user_id.Equals(string.Empty) ? 99999 : Convert.ToInt32(AppProperty.user_id);
+                    notes.UpdatedBy = AppProperty.user_id;
                     notes.UpdatedDate = Convert.ToDateTime(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"));
                     notes.IsSync = false;
                     notesDB.UpdateNote(notes);
 
                     notesDetail.Details = editor_Notes.Text;
-                    notesDetail.UpdatedBy = AppProperty.user_id.Equals(string.Empty) ? 99999 : Convert.ToInt32(AppProperty.user_id);
+                    notesDetail.UpdatedBy = AppProperty.user_id;
                     notesDetail.UpdatedDate = Convert.ToDateTime(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"));
                     notesDetail.IsSync = false;
                     notesDetailDB.UpdateNotesDetail(notesDetail);
