@@ -96,7 +96,7 @@ namespace NotesApp.Views
             };
 
             // image button for opening the settings page
-            ImageButton img_Grid = new ImageButton
+            ImageButton img_settings = new ImageButton
             {
                 WidthRequest = 25,
                 HeightRequest = 25,
@@ -106,7 +106,7 @@ namespace NotesApp.Views
                 BackgroundColor = Color.Transparent,
                 HorizontalOptions = LayoutOptions.EndAndExpand,
             };
-            img_Grid.Clicked += Img_Grid_Clicked;
+            img_settings.Clicked += Img_Settings_Clicked;
 
             // stack placement of searchcell and settings button
             StackLayout searchlayout_add = new StackLayout
@@ -115,7 +115,7 @@ namespace NotesApp.Views
                 BackgroundColor = Color.FromHex("#f9f9f9"),
                 Children =
         {
-          ent_search,img_Grid
+          ent_search,img_settings
         },
                 Spacing = 0,
                 WidthRequest = App.ScreenWidth * 0.95,
@@ -156,8 +156,8 @@ namespace NotesApp.Views
                 BackgroundColor = Color.Transparent
             };
 
-            // Creation node button
-            Button createNode = new Button
+            // Button for creating a note
+            Button createNote = new Button
             {
                 FontFamily = fonts,
                 BackgroundColor = Color.Transparent,
@@ -173,7 +173,7 @@ namespace NotesApp.Views
             // Reusing the page means a later tap on a note sets its notes and notesDetail. A blank
             // note is only blank on the first open, because notesDetail is reset to null only when
             // the page is created.
-            createNode.Clicked += async (sender, e) =>
+            createNote.Clicked += async (sender, e) =>
             {
                 if (notesDetailPage == null)
                 {
@@ -240,7 +240,7 @@ namespace NotesApp.Views
                 BackgroundColor = Color.FromHex("#f9f9f9"),
                 Children =
         {
-          createNode,imgedit,imgmicrophone,imgedit1,imgedit2
+          createNote,imgedit,imgmicrophone,imgedit1,imgedit2
         },
                 Spacing = 0,
                 Margin = new Thickness(0, 0, 0, 10),
@@ -296,22 +296,22 @@ namespace NotesApp.Views
             if(data is Notes note){
                 // Matching by Id, not by reference, lets a fresh object from the editor update the
                 // card already in the list.
-                var foundNode = lstnotes.FirstOrDefault(x => x.Id == note.Id);
-                if (foundNode == null)
+                var foundNote = lstnotes.FirstOrDefault(x => x.Id == note.Id);
+                if (foundNote == null)
                 {
                     lstnotes.Add(note);
                 }
                 else if (note.IsDeleted)
                 {
-                    // Remove uses the incoming object, not foundNode, so the item is removed only
+                    // Remove uses the incoming object, not foundNote, so the item is removed only
                     // if Notes equality matches it.
                     lstnotes.Remove(note);
                 }
                 else {
                     // The fields are changed in place on the listed object, so the card only
                     // refreshes if Notes raises property change notifications.
-                    foundNode.Highlights = note.Highlights;
-                    foundNode.Title = note.Title;
+                    foundNote.Highlights = note.Highlights;
+                    foundNote.Title = note.Title;
                 }
                 // A search shows a snapshot of lstnotes, so the search runs again to show the change.
                 if (lst_notes.ItemsSource != lstnotes)
@@ -321,7 +321,7 @@ namespace NotesApp.Views
         /// <summary>
         /// The settings page is also created once and then reused.
         /// </summary>
-        private async void Img_Grid_Clicked(object sender, EventArgs e)
+        private async void Img_Settings_Clicked(object sender, EventArgs e)
         {
             if (Settingspage == null)
             {
@@ -336,7 +336,7 @@ namespace NotesApp.Views
             // Handlers are attached here and detached in OnDisappearing, so a hidden page
             // underneath a modal never reacts, and each appearance adds only one subscription.
             ent_search.Completed += Ent_Search_Completed;
-            lst_notes.ItemTapped += Lst_Downloadingdata_ItemTapped;
+            lst_notes.ItemTapped += Lst_Notes_ItemTapped;
             // A reload runs on the first show or when another screen sets forceUpdateList. The
             // flag is cleared right away so the next return skips the reload.
             if (!isInitializedAlready || AppProperty.forceUpdateList)
@@ -372,31 +372,31 @@ namespace NotesApp.Views
         {
             base.OnDisappearing();
             ent_search.Completed -= Ent_Search_Completed;
-            lst_notes.ItemTapped -= Lst_Downloadingdata_ItemTapped;
+            lst_notes.ItemTapped -= Lst_Notes_ItemTapped;
 
         }
         /// <summary>
         /// An edited note is loaded fresh from the database on every tap, and the reused page gets
         /// both the list item and its stored detail.
         /// </summary>
-        private async void Lst_Downloadingdata_ItemTapped(object sender, ItemTappedEventArgs e)
+        private async void Lst_Notes_ItemTapped(object sender, ItemTappedEventArgs e)
         {
-            var items = (e.Item as Notes);
-            if (items != null)
+            var note = (e.Item as Notes);
+            if (note != null)
             {
                 var dbHelper = new DB_Helper();
                 if (notesDetailPage == null )
                 {
                     notesDetailPage = new NotesDetailPage();
-                    notesDetailPage.notes = items;
+                    notesDetailPage.notes = note;
                     notesDetailPage.callback = this;
                     // The callback is set only once, when the page is created. Later taps only
                     // swap the note and its detail.
-                    notesDetailPage.notesDetail = dbHelper.GetNotesDetail(items.Id);
+                    notesDetailPage.notesDetail = dbHelper.GetNotesDetail(note.Id);
                 }
                 else {
-                    notesDetailPage.notes = items;
-                    notesDetailPage.notesDetail = dbHelper.GetNotesDetail(items.Id);
+                    notesDetailPage.notes = note;
+                    notesDetailPage.notesDetail = dbHelper.GetNotesDetail(note.Id);
                 }
                 await Navigation.PushModalAsync(notesDetailPage, false);
             }
