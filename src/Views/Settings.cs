@@ -17,7 +17,7 @@ namespace NotesApp.Views
         /// The two PIN entries are fields so the save handler can read them and OnDisappearing can
         /// empty them.
         /// </summary>
-        LineEntry ent_password_security, ent_confirmpassword;
+        LineEntry ent_password_security, ent_newpin;
         public Settings()
         {
             // The font name differs per platform: iOS takes the family name and Android takes
@@ -27,13 +27,13 @@ namespace NotesApp.Views
                      "");
             NavigationPage.SetHasNavigationBar(this, false);
 
-            // Both widths scale with the screen. On a 360-wide screen, double_w is 270 for the
+            // Both widths scale with the screen. On a 360-wide screen, button_w is 270 for the
             // Save and Logout buttons and partition_w is 324 for the form rows.
-            double double_w = App.ScreenWidth * 0.75;
+            double button_w = App.ScreenWidth * 0.75;
             double partition_w = App.ScreenWidth * 0.9;
             btn_Logout = new Button()
             {
-                WidthRequest = double_w,
+                WidthRequest = button_w,
                 HeightRequest = 40,
                 BackgroundColor = Color.FromHex("ecb72a"),
                 Text = "Logout",
@@ -281,7 +281,7 @@ namespace NotesApp.Views
                 BackgroundColor = Color.FromHex("9e9e9e"),
                 WidthRequest = partition_w - 35,
             };
-            Image img_confirmpassword = new Image()
+            Image img_newpin = new Image()
             {
                 WidthRequest = 25,
                 HeightRequest = 25,
@@ -289,8 +289,7 @@ namespace NotesApp.Views
                 Source = "img_password.png",
                 Margin = new Thickness(0, 5, 10, 0),
             };
-            // Despite its name, this entry holds the new PIN, not a confirmation of it.
-            ent_confirmpassword = new LineEntry()
+            ent_newpin = new LineEntry()
             {
                 PlaceholderColor = Color.FromHex("c3c3c3"),
                 FontSize = Device.GetNamedSize(NamedSize.Small, typeof(Label)),
@@ -305,7 +304,7 @@ namespace NotesApp.Views
                 IsPassword = true,
                 Keyboard = Keyboard.Numeric,
             };
-            StackLayout stk_confirmpassword = new StackLayout()
+            StackLayout stk_newpin = new StackLayout()
             {
                 HorizontalOptions = LayoutOptions.Fill,
                 VerticalOptions = LayoutOptions.Center,
@@ -315,9 +314,9 @@ namespace NotesApp.Views
                 Margin = new Thickness(0, 16, 0, 0),
                 Padding = new Thickness(0, 3, 0, 3),
                 Orientation = StackOrientation.Horizontal,
-                Children = { img_confirmpassword, ent_confirmpassword },
+                Children = { img_newpin, ent_newpin },
             };
-            BoxView bxv_confirmpassword = new BoxView()
+            BoxView bxv_newpin = new BoxView()
             {
                 HorizontalOptions = LayoutOptions.EndAndExpand,
                 HeightRequest = 1,
@@ -326,7 +325,7 @@ namespace NotesApp.Views
             };
             Button btn_save_settings = new Button()
             {
-                WidthRequest = double_w,
+                WidthRequest = button_w,
                 HeightRequest = 40,
                 BackgroundColor = Color.FromHex("ecb72a"),
                 Text = "Save",
@@ -348,8 +347,8 @@ namespace NotesApp.Views
                     bxv2,
                     stk_password_security,
                     bxv_password_security,
-                    stk_confirmpassword,
-                    bxv_confirmpassword,
+                    stk_newpin,
+                    bxv_newpin,
                     btn_save_settings,
                     btn_Logout,
                 },
@@ -575,7 +574,7 @@ namespace NotesApp.Views
             // Equals is a plain string comparison: "0123" and "123" do not match.
             if (AppProperty.userpin.Equals(ent_password_security.Text))
             {
-                AppProperty.userpin = ent_confirmpassword.Text;
+                AppProperty.userpin = ent_newpin.Text;
                 Navigation.PopModalAsync();
             }
         }
@@ -627,7 +626,7 @@ namespace NotesApp.Views
         {
             base.OnDisappearing();
             ent_password_security.Text = string.Empty;
-            ent_confirmpassword.Text = string.Empty;
+            ent_newpin.Text = string.Empty;
         }
     }
 }
