@@ -535,10 +535,10 @@ namespace NotesApp.Views
             btn_general.Clicked += (sender, e) =>
             {
                 btn_settings.BackgroundColor = Color.White;
-                btn_settings.BorderColor = Color.FromHex("0f6bb1");
-                btn_settings.TextColor = Color.FromHex("0f6bb1");
+                btn_settings.BorderColor = AppProperty.parent_color;
+                btn_settings.TextColor = AppProperty.parent_color;
 
-                btn_general.BackgroundColor = Color.FromHex("0f6bb1");
+                btn_general.BackgroundColor = AppProperty.parent_color;
                 btn_general.TextColor = Color.White;
 
                 stk_generalsettings.IsVisible = true;
@@ -548,8 +548,8 @@ namespace NotesApp.Views
             // Sets up the starting state with Security selected. It runs after the initializers,
             // so it overrides the colours and visibility given there.
             btn_general.BorderWidth = 1;
-            btn_general.BorderColor = Color.FromHex("0f6bb1");
-            btn_general.TextColor = Color.FromHex("0f6bb1");
+            btn_general.BorderColor = AppProperty.parent_color;
+            btn_general.TextColor = AppProperty.parent_color;
             btn_general.BackgroundColor = Color.White;
 
             btn_settings.BackgroundColor = AppProperty.parent_color;
