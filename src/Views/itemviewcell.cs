@@ -33,7 +33,7 @@ namespace NotesApp.Views
             lbl_title.SetBinding(Label.TextProperty, "Title");
 
             // Highlights of the note
-            Label ent_description = new Label
+            Label lbl_description = new Label
             {
                 Text = "Notes Description we  are going to b handel this and ajaksjajsk lajlksjkasjalj sklajklsjakl jsklajlks jakljslka",
                 FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label)),
@@ -45,7 +45,7 @@ namespace NotesApp.Views
             };
             // The binding replaces the placeholder Text as soon as an item is attached, so the
             // literal only shows if Highlights is missing.
-            ent_description.SetBinding(Label.TextProperty, "Highlights");
+            lbl_description.SetBinding(Label.TextProperty, "Highlights");
 
             StackLayout stackLayoutIN = new StackLayout
             {
@@ -53,7 +53,7 @@ namespace NotesApp.Views
                 BackgroundColor = Color.FromHex("#f9f9f9"),
                 Children =
         {
-                 lbl_title,ent_description
+                 lbl_title,lbl_description
         },
                 Spacing = 0,
                 HorizontalOptions = LayoutOptions.Start,
@@ -62,7 +62,7 @@ namespace NotesApp.Views
 
             // The bottom margin creates the gap between cards, because the ListView separator is
             // transparent.
-            Frame stationCell = new Frame
+            Frame noteCell = new Frame
             {
                 HorizontalOptions = LayoutOptions.Start,
                 VerticalOptions = LayoutOptions.Start,
@@ -75,7 +75,7 @@ namespace NotesApp.Views
                 Margin = new Thickness(0,0,0,10)
             };
 
-            View = stationCell;
+            View = noteCell;
         }
     }
 }
